@@ -1,0 +1,7 @@
+namespace ICSharpCode.SharpZipLib.Core
+{
+	/// <summary>
+	/// Reports progress through the progress event arguments.
+	/// </summary>
+	public delegate void ProgressHandler(object sender, ProgressEventArgs e);
+}

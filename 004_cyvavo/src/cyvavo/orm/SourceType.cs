@@ -1,0 +1,13 @@
+namespace cyvavo.orm
+{
+	public enum SourceType
+	{
+		None,
+		StringArray,
+		Fixed,
+		Custom,
+		System,
+		ListFind,
+		Sql
+	}
+}

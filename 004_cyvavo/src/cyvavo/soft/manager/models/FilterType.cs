@@ -1,0 +1,7 @@
+namespace cyvavo.soft.manager.models
+{
+	public enum FilterType
+	{
+		Number
+	}
+}

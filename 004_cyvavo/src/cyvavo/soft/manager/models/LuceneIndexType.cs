@@ -1,0 +1,12 @@
+namespace cyvavo.soft.manager.models
+{
+	/// <summary>
+	/// Node is 0 because it is implicit.
+	/// </summary>
+	public enum LuceneIndexType
+	{
+		Node,
+		SysIndex,
+		SysLog
+	}
+}

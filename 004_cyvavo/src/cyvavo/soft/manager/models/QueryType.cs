@@ -1,0 +1,9 @@
+namespace cyvavo.soft.manager.models
+{
+	public enum QueryType
+	{
+		Should,
+		Must,
+		NotMust
+	}
+}

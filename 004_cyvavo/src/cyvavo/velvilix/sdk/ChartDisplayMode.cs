@@ -1,0 +1,11 @@
+namespace cyvavo.velvilix.sdk
+{
+	public enum ChartDisplayMode
+	{
+		SelfDefine,
+		Line,
+		BarVertical,
+		BarHorizontal,
+		Pie
+	}
+}

@@ -1,0 +1,10 @@
+namespace cyvavo.velvilix.sdk
+{
+	public enum QueryColumnFormat
+	{
+		none,
+		yymmdd,
+		yymmddHHmm,
+		hhmm
+	}
+}

@@ -1,0 +1,8 @@
+namespace cyvavo.velvilix.sdk
+{
+	public enum VelvilixSystemType
+	{
+		Authorization,
+		Cloud
+	}
+}
