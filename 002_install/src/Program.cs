@@ -13,7 +13,7 @@ namespace install
 {
     class Program
     {
-        private static readonly string ServerHost = "https://update.example/";
+        private static readonly string ServerHost = System.Configuration.ConfigurationManager.AppSettings["ServerHost"] ?? "https://update.example/";
         private static BrimevoProductVersion ver;
         static void Main(string[] args)
         {
@@ -118,7 +118,7 @@ namespace install
                         {
                             continue;
                         }
-                        if (theEntry.Name.IndexOf(@"\") > 0)
+                        if (theEntry.Name.LastIndexOf(@"\") > 0)
                         {
                             string dirName = theEntry.Name.Substring(0, theEntry.Name.LastIndexOf('\\'));
                             if (!Directory.Exists(root + dirName))

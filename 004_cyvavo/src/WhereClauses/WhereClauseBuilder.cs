@@ -6,7 +6,7 @@ using System.Collections;
 using System.Linq.Expressions; 
 using System.Reflection; 
 using System.Collections.Specialized;
-using ExpressionPreparation;
+using cyvavo.orm.Lambda;
 using OperatorNames;
 using Strings;
 
@@ -43,8 +43,8 @@ namespace WhereClauses
         }
         public void Translate(Expression expression)
         {
-            ExpressionPreparer preparer = new ExpressionPreparer();
-            Expression prepared = preparer.Prepare(expression);
+            SubtreeEvaluator preparer = new SubtreeEvaluator(SubtreeEvaluator.CanBeEvaluatedLocally);
+            Expression prepared = preparer.Eval(expression);
             Visit(prepared);
         }
         protected sealed override Expression VisitBinary(BinaryExpression node)

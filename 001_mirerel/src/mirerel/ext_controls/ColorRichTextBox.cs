@@ -61,7 +61,7 @@ namespace mirerel.ext_controls
                         // 21 for each direct child.
                         tmpNode.length = tmpStr.Length;
                         tmpNode.type = t;
-                        i = i + 11;
+                        i = i + 10; // the loop's i++ steps past the closing tag's last character
                         node.length = node.length - 21;
                         node.childs.Add(tmpNode);
                         InitMarkNodes(tmpStr, tmpNode);
@@ -72,9 +72,9 @@ namespace mirerel.ext_controls
         }
 
         /// <summary>
-        /// Adding the parent's start turns a child start into a position in the displayed text,
-        /// because the parent's opening tag is stripped. Spans of zero or negative length are
-        /// skipped along with their children.
+        /// Adding the parent's start, less 21 for each tag pair before the child inside the parent,
+        /// turns a child start into a position in the displayed text. Spans of zero or negative
+        /// length are skipped along with their children.
         /// </summary>
         public void ColorByNodes(ColorRichTextBoxNode node,ref int hasPaint)
         {
@@ -97,10 +97,12 @@ namespace mirerel.ext_controls
                     this.SelectionColor = Color.White;
                 }
                 hasPaint = hasPaint + 1;
+                int allReduceS = 0;
                 foreach (ColorRichTextBoxNode n in node.childs)
                 {
-                    n.s = n.s + node.s;
+                    n.s = n.s + node.s - allReduceS*21;
                     ColorByNodes(n, ref hasPaint);
+                    allReduceS = allReduceS + n.GetChildCount() + 1;
                 }
             }
         }

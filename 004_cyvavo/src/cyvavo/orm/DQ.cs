@@ -152,9 +152,7 @@ namespace cyvavo.orm
         {
             this.icount = -1;
             this.fields = "count(1)";
-            // This is true only when exactly one row matches; two or more matches also return
-            // false.
-            return DB.Data.ExecuteScalarInt(this.GetSql(), this.parameters.ToArray()) == 1;
+            return DB.Data.ExecuteScalarInt(this.GetSql(), this.parameters.ToArray()) > 0;
         }
 
         public string GetSql()

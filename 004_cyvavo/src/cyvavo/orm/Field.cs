@@ -33,12 +33,10 @@ namespace cyvavo.orm
         *************************************************/
         public string ColumnName;
 
-        /// <summary>
-        /// name is ignored here, so ColumnName stays null and newValue and oldValue start out null.
-        /// </summary>
         public Field(string name)
         {
             state = FieldState.Detached;
+            ColumnName = name;
         }
 
         public Field(string name, object argValue, FieldState argState)
@@ -58,9 +56,7 @@ namespace cyvavo.orm
         {
             get
             {
-                // Compares references of the boxed objects, so equal value types boxed separately
-                // still count as changed.
-                return this.oldValue != this.newValue;
+                return !object.Equals(this.oldValue, this.newValue);
             }
         }
     }

@@ -5,7 +5,7 @@ using System.Data.SqlClient;
 using System.Text.RegularExpressions;
 using System.Linq;
 using System.Linq.Expressions;
-using SqlGeneration;
+using WhereClauses;
 
 namespace cyvavo.orm
 {
@@ -32,12 +32,12 @@ namespace cyvavo.orm
 
         public string Parse(Expression exp)
         {
-            SqlGenerator generator = new SqlGenerator();
+            WhereClauseBuilder generator = new WhereClauseBuilder();
             // Numbering starts after the existing parameters, so names from an earlier Parse on
             // the same list are not reused.
             generator.SetParameterOffset(Parameters.Count);
             generator.Translate(exp);
-            SqlResult = generator.GetSql();
+            SqlResult = generator.JoinOperands();
 
             foreach (DictionaryEntry item in generator.GetParameters())
             {
@@ -73,7 +73,7 @@ namespace cyvavo.orm
                     Parameters.Add(new SqlParameter(item.Key.ToString(), item.Value));
                 }
             }
-            return generator.GetSql();
+            return generator.JoinOperands();
         }
     }
 }

@@ -92,7 +92,7 @@ namespace cyvavo.utilities
             if (kind == DatePart.Week)
             {
                 if (dt.DayOfWeek == DayOfWeek.Sunday)//星期天
-                    dt = dt.AddDays(-1);
+                    { dt = dt.AddDays(-1); min -= DH.daySeconds; }
                 min = min - ((int)dt.DayOfWeek - 1) * DH.daySeconds;
                 max = min + DH.daySeconds * 7 - 1;
             }
@@ -108,7 +108,7 @@ namespace cyvavo.utilities
             else if (kind == DatePart.Year)
             {
                 min = DH.Date2TimeSpan(new DateTime(dt.Year, 1, 1));
-                max = DH.Date2TimeSpan(new DateTime(dt.Year, 12, 31));
+                max = DH.Date2TimeSpan(new DateTime(dt.Year, 12, 31)) + DH.daySeconds - 1;
             }
         }
 

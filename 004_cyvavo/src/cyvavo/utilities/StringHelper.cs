@@ -109,14 +109,14 @@ namespace cyvavo.utilities
                     else
                     {
                         sb.Append('%');
-                        sb.Append(ba[i].ToString("X"));
+                        sb.Append(ba[i].ToString("X2"));
                     }
                 }
                 else
                 {
                     sb.Append(@"%u");
-                    sb.Append(ba[i + 1].ToString("X"));
-                    sb.Append(ba[i].ToString("X"));
+                    sb.Append(ba[i + 1].ToString("X2"));
+                    sb.Append(ba[i].ToString("X2"));
                 }
             }
             return sb.ToString();
@@ -224,7 +224,7 @@ namespace cyvavo.utilities
         public static List<string> GetSqlPams(string sql)
         {
             List<string> lstPams = new List<string>();
-            MatchCollection matches = Regex.Matches(sql, @"@.+?(?=[ \,\)])");
+            MatchCollection matches = Regex.Matches(sql, @"@.+?(?=[ \,\)]|$)");
             if (matches.Count != 0)
             {
                 foreach (Match m in matches)
@@ -282,7 +282,7 @@ namespace cyvavo.utilities
             {
                 int ch = Int32.Parse(strNum.Substring(index, 1));
                 string m = "零壹贰叁肆伍陆柒捌玖".Substring(ch, 1);
-                string k = "仟佰拾亿仟佰拾万仟佰拾元角分".Substring(positive - index - 1, 1);
+                string k = "仟佰拾亿仟佰拾万仟佰拾元角分".Substring(14 - positive + index, 1);
                 if (m != @"零")
                     strValue += m + k;
                 else
@@ -352,7 +352,7 @@ namespace cyvavo.utilities
             {
                 left = @"零壹贰叁肆伍陆柒捌玖"[0].ToString();
             }
-            return GetBigNum(time.Month, left, @"仟佰拾亿仟佰拾万仟佰拾元角分"[3].ToString());
+            return GetBigNum(time.Month, left, @"仟佰拾亿仟佰拾万仟佰拾元角分"[2].ToString());
         }
 
         /// <summary>
@@ -368,7 +368,7 @@ namespace cyvavo.utilities
             {
                 left = @"零壹贰叁肆伍陆柒捌玖"[0].ToString();
             }
-            return GetBigNum(time.Day, left, @"仟佰拾亿仟佰拾万仟佰拾元角分"[3].ToString());
+            return GetBigNum(time.Day, left, @"仟佰拾亿仟佰拾万仟佰拾元角分"[2].ToString());
         }
 
 
@@ -395,7 +395,7 @@ namespace cyvavo.utilities
                 }
             }
 
-            if (rightNumber != 0)
+            if (rightNumber != 0 || right == null)
             {
 
                 rightString = @"零壹贰叁肆伍陆柒捌玖"[rightNumber].ToString();

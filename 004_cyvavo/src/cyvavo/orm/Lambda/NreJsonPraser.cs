@@ -70,7 +70,7 @@ namespace cyvavo.orm.Lambda
 
                 string right = this.jsonpraser.Pop();    //右面弹栈：jsonpraser栈上的元素减少一个   
                 string left = this.jsonpraser.Pop();    //同上，左边
-                string cjonum = ExpressionOperators.ToSql(b.NodeType);
+                string cjonum = OperatorNames.OperatorMapper.ToSqlOperator(b.NodeType);
                 var item = string.Format(EncodedStrings.Get(34064), left, cjonum, right);
                 this.jsonpraser.Push(item);   //把结果压入栈中
             }

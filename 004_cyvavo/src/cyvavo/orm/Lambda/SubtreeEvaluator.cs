@@ -22,7 +22,7 @@ namespace cyvavo.orm.Lambda
         {
             // The candidate set is computed once per Eval and then checked by reference during the
             // visit.
-            this.candidates = new Nominator(this.fnCanBeEvaluated).Nominate(expression);
+            this.candidates = new ExpressionFiltering.SubexpressionCollector(this.fnCanBeEvaluated).Collect(expression);
 
             return this.Visit(expression);
         }

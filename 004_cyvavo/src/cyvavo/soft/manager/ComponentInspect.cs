@@ -275,7 +275,7 @@ namespace cyvavo.soft.manager
                     var pack = new velvilix.sdk.APIDataPack(_licenseType == "License" ? _nport : _licenseCode, _licenseCode);
                     var dt = GetDataFromServer<System.Data.DataSet>($"Load{_licenseType}", pack, "license");
                     var _row = dt.Tables[0].Rows[0];
-                    dbName = utilities.ValueConverter.GetString(_row["DBName"]);
+                    dbName = utilities.TH.GetString(_row["DBName"]);
                     return string.Format("Data Source={0},{3};Initial Catalog={2};Integrated Security=True", _row["DBServer"], _row["DBSName"], _row["DBName"], _row["DBName"]);
                 }
                 else

@@ -161,8 +161,8 @@ namespace cyvavo.soft.manager
         public static byte[] GetImageBySmiles(String json)
         {
             var kv = cyvavo.utilities.JsonHelper.Deserialize<KVMap>(json);
-            var smiles = kv["smiles"].GetString();
-            var size = kv["size"].GetInt32();
+            var smiles = TH.GetString(kv["smiles"]);
+            var size = TH.GetInt32(kv["size"]);
             if (size == 0) size = 400;
 
             var jm = KetcherServices.GetIndigo(smiles, out var multi);
@@ -170,7 +170,7 @@ namespace cyvavo.soft.manager
 
             var idr_ = new IndigoRenderer(jm.indigo());
             jm.indigo().setOption("render-atom-ids-visible", true);
-            jm.indigo().setOption("render-image-size", size);
+            jm.indigo().setOption("render-image-size", size, size);
             jm.indigo().setOption("render-background-color", "255,255,255");
             Bitmap image = idr_.renderToBitmap(jm);
 
@@ -197,12 +197,12 @@ namespace cyvavo.soft.manager
             {
                 try
                 {
-                    IndigoObject molecule = new Indigo().loadMolecule(r["structure"].GetString());
-                    molecule.setName(r[config.name].GetString());
+                    IndigoObject molecule = new Indigo().loadMolecule(TH.GetString(r["structure"]));
+                    molecule.setName(TH.GetString(r[config.name]));
 
                     foreach (var kv in config.mapping)
                     {
-                        molecule.setProperty(kv.Value, r[kv.Key].ConvertToString());
+                        molecule.setProperty(kv.Value, TH.ConvertToString(r[kv.Key]));
                     }
                     writer.sdfAppend(molecule);
                 }

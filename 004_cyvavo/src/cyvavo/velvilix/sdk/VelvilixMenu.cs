@@ -120,7 +120,7 @@ namespace cyvavo.velvilix.sdk
             finance.Add(MainModel.REQUEST_FINANCE_KEY_ACCOUNT_OUT_GRP, MainModel.REQUEST_FINANCE_MONEY_OUT, MainModel.REQUEST_FINANCE_KEY_ACCOUNT_OUT_DESC, VelvilixBussinessType.FMAccount);
             list.Add(finance);
 
-            VelvilixMenu hr = new VelvilixMenu(MainModel.REQUEST_HR_ID, MainModel.REQUEST_HR_GRP, MainModel.REQUEST_HR_URL, VelvilixModule.Fm);
+            VelvilixMenu hr = new VelvilixMenu(MainModel.REQUEST_HR_ID, MainModel.REQUEST_HR_GRP, MainModel.REQUEST_HR_URL, VelvilixModule.Hr);
             // The workday check and leave check entries share HRCheck and so get the same
             // generated id.
             hr.Add(MainModel.REQUEST_HR_KEY_CHECK_GRP, MainModel.REQUEST_HR_WORKDAY_CHECK_URL, MainModel.REQUEST_HR_KEY_CHECK_DESC, VelvilixBussinessType.HRCheck);
