@@ -20,7 +20,7 @@ namespace cyvavo.soft.manager
             Product = new StructureSearchInstance("productIndexInfo");
 
         private static StructureSearchInstance
-            nanoMaterial = new StructureSearchInstance("nanoindex.conf");
+            nanoMaterial = new StructureSearchInstance("R");
 
         private static StructureSearchInstance
             ReactionProduct = new StructureSearchInstance("productIndexInfo");
