@@ -108,6 +108,17 @@ namespace tests
                 }
         }
 
+        [Fact]
+        public void PortInUseSeesALocalListener()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            Assert.True(new HardwareInfo().PortInUse(port));
+            listener.Stop();
+            Assert.False(new HardwareInfo().PortInUse(port));
+        }
+
         // Calls the wizard's confirm handler on the real form; each message box it opens is read and
         // closed by a timer, so the texts come back in order.
         static List<string> Confirm(string company, string phone)
