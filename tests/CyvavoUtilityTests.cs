@@ -209,6 +209,8 @@ public class CyvavoStringTests
     [InlineData("105.07", "壹佰零伍元零柒分")]
     [InlineData("100000000.01", "壹亿元零壹分")]
     [InlineData("-3.2", "负叁元贰角")]
+    [InlineData("1", "壹元整")]
+    [InlineData("10", "壹拾元整")]
     [InlineData("0", "零元整")]
     [InlineData("abc", "无效数据")]
     [InlineData("99999999999999", "你想累死我啊")]

@@ -47,6 +47,13 @@ namespace tests
         }
 
         [Fact]
+        public void ColorRichTextBoxPaintsASpanNestedTwoDeepOnlyOverItsText()
+        {
+            string painted = Painted("<sgcolor0>a<sgcolor1>b<sgcolor2>c</sgcolor2>d</sgcolor1>e</sgcolor0>" + new string('.', 30), out _);
+            Assert.Equal("+++++" + new string('-', 29), painted);
+        }
+
+        [Fact]
         public void ExtTextBoxHidesItsHintWhileEnteredOrFilled()
         {
             using (var form = new Form())

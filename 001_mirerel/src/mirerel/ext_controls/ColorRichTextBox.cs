@@ -57,14 +57,13 @@ namespace mirerel.ext_controls
                         }
                         ColorRichTextBoxNode tmpNode = new ColorRichTextBoxNode();
                         tmpNode.s = tmpI;
-                        // This still counts any tags nested inside. The recursive call takes off
-                        // 21 for each direct child.
                         tmpNode.length = tmpStr.Length;
                         tmpNode.type = t;
                         i = i + 10; // the loop's i++ steps past the closing tag's last character
-                        node.length = node.length - 21;
                         node.childs.Add(tmpNode);
                         InitMarkNodes(tmpStr, tmpNode);
+                        // The child's tags and every pair nested inside it are not shown.
+                        node.length = node.length - 21 * (tmpNode.GetChildCount() + 1);
                         break;
                     }
                 }

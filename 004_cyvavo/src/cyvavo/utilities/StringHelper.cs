@@ -316,7 +316,7 @@ namespace cyvavo.utilities
                 strValue = strValue.Substring(0, strValue.Length - 1);//去掉最后一位非特殊的“零”
             while (strValue.EndsWith(@"元"))
             {
-                strValue += @"零";
+                strValue += @"整";
             }
             if (string.IsNullOrEmpty(strValue))  // 处理未尾尽负角分的
             {
