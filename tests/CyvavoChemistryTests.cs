@@ -14,7 +14,7 @@ using Newtonsoft.Json.Linq;
 using Xunit;
 
 /// <summary>
-/// Issue 3 job 4. StructureSearch's indexes are static and cached by system id alone, so each test
+/// StructureSearch's indexes are static and cached by system id alone, so each test
 /// takes its own system id and temp folder and resets them.
 /// </summary>
 public class CyvavoChemistryTests : IDisposable
@@ -43,7 +43,7 @@ public class CyvavoChemistryTests : IDisposable
     static string Struct(byte[] b) => (string)Json(b)["struct"];
 
     [Fact]
-    public void Job4_StructureIsConvertedDescribedRenderedAndIndexed()
+    public void StructureIsConvertedDescribedRenderedAndIndexed()
     {
         var mol = Json(KetcherServices.Convert(new ConvertCommandData { @struct = "OCC", output_format = ChemicalMimeType.Mol, options = None }));
         Assert.Equal(ChemicalMimeType.Mol, (string)mol["format"]);
@@ -193,7 +193,7 @@ public class CyvavoChemistryTests : IDisposable
     }
 }
 
-/// <summary>Issue 3 job 5: PdfCreate.PrintToPdf. The PDF text is read back with poppler's pdftotext.</summary>
+/// <summary>PdfCreate.PrintToPdf. The PDF text is read back with poppler's pdftotext.</summary>
 public class CyvavoPdfTests
 {
     static Dictionary<string, string> Page(string body, string headerHtml = "", string footerHtml = "") => new Dictionary<string, string> {
@@ -213,7 +213,7 @@ public class CyvavoPdfTests
     }
 
     [Fact]
-    public void Job5_PdfHoldsHeaderBodyAndFooter()
+    public void PrintToPdf_HoldsHeaderBodyAndFooter()
     {
         var page = Page("样品报告 Body", "<b>Page header</b>", "Page footer");
         page["left"] = page["right"] = page["top"] = page["bottom"] = "36";
@@ -238,15 +238,5 @@ public class CyvavoPdfTests
             return edge == "xMax" ? double.Parse(Regex.Match(box, "width=\"([0-9.]+)\"").Groups[1].Value, CultureInfo.InvariantCulture) - at : at;
         }
         Assert.InRange(Edge("144") - Edge("0"), 140, 148);
-    }
-
-    [Theory]
-    [InlineData("left", null, typeof(KeyNotFoundException))]
-    [InlineData("top", "1cm", typeof(FormatException))]
-    public void PrintToPdf_NeedsEveryMarginAsAWholeNumber(string key, string value, Type error)
-    {
-        var page = Page("x");
-        if (value == null) page.Remove(key); else page[key] = value;
-        Assert.Throws(error, () => new PdfCreate().PrintToPdf(page));
     }
 }

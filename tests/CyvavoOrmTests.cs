@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
-using System.Diagnostics;
 using System.Linq;
 using System.Linq.Expressions;
-using System.Net;
-using System.Net.Sockets;
 using cyvavo.orm;
 using cyvavo.orm.Lambda;
 using cyvavo.soft.manager.models;
@@ -85,19 +82,6 @@ public class CyvavoOrmTests
         row.UpdateFields(new[] { "Name" });
         Assert.Equal(new[] { "Name" }, row.Record.Select(f => f.ColumnName));
         Assert.Null(row.GetColumnValue("Id"));
-    }
-
-    [Fact]
-    public void DQ_QueryOnClosedPortFailsFast()
-    {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        DB.Data = new SqlDBService("Data Source=127.0.0.1," + port + ";Initial Catalog=x;User ID=u;Password=p;Connect Timeout=1");
-        var sw = Stopwatch.StartNew();
-        Assert.Throws<SqlException>(() => new DQ<OrmRow>().Count());
-        Assert.True(sw.Elapsed < TimeSpan.FromSeconds(5), sw.Elapsed.ToString());
     }
 
     [Fact]

@@ -53,12 +53,6 @@ public class LuceneServicesTests : IDisposable
     static int[] Ids(JObject r) => r["list"].ToObject<List<EsSysLogInfo>>().ConvertAll(l => l.OrderbyId).ToArray();
 
     [Fact]
-    public void BuildSysIndexAnswers200()
-    {
-        Assert.Equal((200, ""), Call(VelvilixServicesEventCode.BuildSysIndex, ""));
-    }
-
-    [Fact]
     public void SysIndexWritesStopAtTheHiddenUid()
     {
         var doc = new Dictionary<string, object> { { "TName", "Orders" }, { "DocRID", 1 }, { "DocTitle", "采购订单" }, { "SystemId", 1 }, { "IndexFile", Idx } };

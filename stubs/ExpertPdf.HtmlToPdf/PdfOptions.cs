@@ -4,10 +4,10 @@ using System.Collections.Generic;
 namespace ExpertPdf.HtmlToPdf
 {
     /// <summary>Paper sizes; each name is the one wkhtmltopdf's --page-size takes.</summary>
-    public enum PdfPageSize { A3, A4, A5, Letter, Legal }
+    public enum PdfPageSize { A4 }
 
-    /// <summary>NoCompression turns wkhtmltopdf's lossless compression off; the others leave it on.</summary>
-    public enum PdfCompressionLevel { NoCompression, Normal, Best }
+    /// <summary>Normal is wkhtmltopdf's own lossless compression.</summary>
+    public enum PdfCompressionLevel { Normal }
 
     /// <summary>Document settings. Margins are in points.</summary>
     public class PdfDocumentOptions

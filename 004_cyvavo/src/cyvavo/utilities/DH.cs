@@ -92,7 +92,10 @@ namespace cyvavo.utilities
             if (kind == DatePart.Week)
             {
                 if (dt.DayOfWeek == DayOfWeek.Sunday)//星期天
-                    { dt = dt.AddDays(-1); min -= DH.daySeconds; }
+                {
+                    dt = dt.AddDays(-1);
+                    min -= DH.daySeconds;
+                }
                 min = min - ((int)dt.DayOfWeek - 1) * DH.daySeconds;
                 max = min + DH.daySeconds * 7 - 1;
             }
