@@ -27,8 +27,9 @@ namespace tests
         });
 
         // Lays out an installed product at 1.0.0.1 in {work}/product, serves release 1.0.0.2 holding
-        // the entries from the stand-in update server, and runs install.exe there under Mono.
-        private static int RunInstall(string work, params (string name, byte[] data)[] entries)
+        // the entries (no release without entries) from the stand-in update server, and runs
+        // install.exe there under Mono. Gives what it prints.
+        private static string RunInstall(string work, params (string name, byte[] data)[] entries)
         {
             string product = Directory.CreateDirectory(Path.Combine(work, "product")).FullName;
             string releases = Directory.CreateDirectory(Path.Combine(work, "releases")).FullName;
@@ -36,12 +37,15 @@ namespace tests
                 File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(product, file));
             File.WriteAllBytes(Path.Combine(product, Product), ProductExe.Value);
             File.WriteAllText(Path.Combine(product, "brimevo.ini"), "ProductType:201\r\nProductName:C3lite\r\nVersion:1.0.0.1\r\n");
-            using (var zip = new ZipOutputStream(File.Create(Path.Combine(releases, "1.0.0.2.zip"))) { NameTransform = null })
-                foreach (var (name, data) in entries)
-                {
-                    zip.PutNextEntry(new ZipEntry(name));
-                    zip.Write(data, 0, data.Length);
-                }
+            if (entries.Length > 0)
+            {
+                using (var zip = new ZipOutputStream(File.Create(Path.Combine(releases, "1.0.0.2.zip"))) { NameTransform = null })
+                    foreach (var (name, data) in entries)
+                    {
+                        zip.PutNextEntry(new ZipEntry(name));
+                        zip.Write(data, 0, data.Length);
+                    }
+            }
 
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -56,9 +60,10 @@ namespace tests
                 start.EnvironmentVariables["MONO_IOMAP"] = "all";
                 using (Process p = Process.Start(start))
                 {
-                    p.StandardOutput.ReadToEnd();
+                    string output = p.StandardOutput.ReadToEnd();
                     Assert.True(p.WaitForExit(60000));
-                    return p.ExitCode;
+                    Assert.Equal(0, p.ExitCode);
+                    return output;
                 }
             }
             finally
@@ -74,15 +79,38 @@ namespace tests
         {
             string work = NewWork(), product = Path.Combine(work, "product");
             byte[] installer = Encoding.UTF8.GetBytes("new installer");
-            Assert.Equal(0, RunInstall(work, (@"\install.exe", installer), (@"\" + Product, ProductExe.Value),
+            Assert.Contains("升级成功", RunInstall(work, (@"\install.exe", installer), (@"\" + Product, ProductExe.Value),
                 (@"\www\wwwroot\index.html", new byte[] { 1 }), (@"\bin\x64\note.txt", new byte[] { 2 })));
             Assert.Equal(new byte[] { 1 }, File.ReadAllBytes(Path.Combine(product, "www", "wwwroot", "index.html")));
             Assert.Equal(new byte[] { 2 }, File.ReadAllBytes(Path.Combine(product, "bin", "x64", "note.txt")));
             Assert.Equal(installer, File.ReadAllBytes(Path.Combine(product, "install_temp.exe")));
             Assert.NotEqual(installer, File.ReadAllBytes(Path.Combine(product, "install.exe")));
+            AssertStarted(product);
+        }
+
+        private static void AssertStarted(string product)
+        {
             for (int i = 0; i < 100 && !File.Exists(Path.Combine(product, "started")); i++)
                 Thread.Sleep(100);
             Assert.True(File.Exists(Path.Combine(product, "started")));
+        }
+
+        [Fact]
+        public void InstallReportsAFailedUpgradeAndRestartsTheProduct()
+        {
+            // No release: the version query fails, so nothing is downloaded.
+            string work = NewWork();
+            string output = RunInstall(work);
+            Assert.DoesNotContain("正在下载", output);
+            Assert.Contains("升级失败", output);
+            AssertStarted(Path.Combine(work, "product"));
+            // A folder stands where a file goes, so unpacking stops partway.
+            work = NewWork();
+            Directory.CreateDirectory(Path.Combine(work, "product", "data.txt"));
+            output = RunInstall(work, (@"\data.txt", new byte[] { 1 }));
+            Assert.DoesNotContain("升级完成", output);
+            Assert.Contains("升级失败", output);
+            AssertStarted(Path.Combine(work, "product"));
         }
 
         [Fact]

@@ -32,6 +32,13 @@ namespace tests
         }
 
         [Fact]
+        public void ColorRichTextBoxPaintsAnUnclosedSpanToTheEnd()
+        {
+            Assert.Equal("--++", Painted("ab<sgcolor1>cde", out string text));
+            Assert.Equal("abcde", text);
+        }
+
+        [Fact]
         public void ColorRichTextBoxPaintsTwoSpansSideBySide()
         {
             Assert.Equal("-++", Painted("a<sgcolor1>b</sgcolor1><sgcolor2>c</sgcolor2>d", out _));

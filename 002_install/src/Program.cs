@@ -36,14 +36,14 @@ namespace install
                 }
             }
 
-            UpgradeFiles(root);
+            bool upgraded = UpgradeFiles(root);
 
             Console.WriteLine("正在重启进程");
             foreach (var processName in processNames)
             {
                 System.Diagnostics.Process.Start(root + "/" + processName + ".exe");
             }
-            Console.WriteLine("升级成功");
+            Console.WriteLine(upgraded ? "升级成功" : "升级失败");
         }
 
         private static bool CheckValidationResult(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors errors)
@@ -80,15 +80,20 @@ namespace install
                     return result;
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                return "版本查询失败";
+                Console.WriteLine("版本查询失败：" + ex.Message);
+                return null;
             }
         }
 
-        private static void UpgradeFiles(string root)
+        private static bool UpgradeFiles(string root)
         {
             var lastest = GetLastVersion();
+            if (lastest == null)
+            {
+                return false;
+            }
             string url = $"{ServerHost}jalteto/file/{ver.Version}?version={lastest}";
             string local = System.Environment.CurrentDirectory + @"\app.zip";
 
@@ -102,7 +107,7 @@ namespace install
                 catch (Exception ex)
                 {
                     Console.WriteLine("下载错误：" + ex.Message);
-                    return;
+                    return false;
                 }
             }
             try
@@ -169,10 +174,13 @@ namespace install
             catch (Exception ex)
             {
                 Console.WriteLine("升级程序发生错误：" + ex.Message);
+                DeleteFile(local);
+                return false;
             }
             DeleteFile(local);
             Thread.Sleep(1000);
             Console.WriteLine("升级完成");
+            return true;
         }
 
         private static bool IsUnderRoot(string root, string path)

@@ -50,7 +50,7 @@ namespace mirerel.ext_controls
                         int tmpI = i;
                         i = i + 10;
                         string tmpStr = "";
-                        while (!StrMatch(str, endMark, i))
+                        while (i < str.Length && !StrMatch(str, endMark, i))
                         {
                             tmpStr = tmpStr + str[i];
                             i++;

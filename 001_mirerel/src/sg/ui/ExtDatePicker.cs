@@ -72,7 +72,10 @@ namespace sg.ui
                     // For WM_ERASEBKGND the WParam carries the device context to fill, so the
                     // whole control is filled with _backColor.
                     g = Graphics.FromHdc(m.WParam);
-                    g.FillRectangle(new SolidBrush(this._backColor), new Rectangle(0, 0, Width, Height));
+                    using (SolidBrush brush = new SolidBrush(this._backColor))
+                    {
+                        g.FillRectangle(brush, new Rectangle(0, 0, Width, Height));
+                    }
                     g.Dispose();
                     break;
                 case WM_NC_PAINT:
@@ -125,10 +128,12 @@ namespace sg.ui
         private void OverrideControlBorder(Graphics g)
         {
             //定义笔刷填充边框
-            Pen borderPen = new Pen(_borderColor, 2.0f);
-            // The 2-pixel pen is centred on the edges at 0 and Width/Height, so about one pixel of
-            // it falls inside the window on each side.
-            g.DrawRectangle(borderPen, new Rectangle(0, 0, this.Width, this.Height));
+            using (Pen borderPen = new Pen(_borderColor, 2.0f))
+            {
+                // The 2-pixel pen is centred on the edges at 0 and Width/Height, so about one pixel
+                // of it falls inside the window on each side.
+                g.DrawRectangle(borderPen, new Rectangle(0, 0, this.Width, this.Height));
+            }
         }
 
         protected override void Dispose(bool disposing)

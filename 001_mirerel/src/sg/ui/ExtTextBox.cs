@@ -25,11 +25,10 @@ namespace sg.ui
 
             // Disabled, so the hint text draws greyed.
             lb.Enabled = false;
+            this.BackColor = Color.White;
             lb.BackColor = this.BackColor;
             lb.AutoSize = true;
             this.Controls.Add(lb);
-
-            this.BackColor = Color.White;
 
             input.BorderStyle = BorderStyle.None;
 
@@ -102,7 +101,7 @@ namespace sg.ui
                 e.Graphics.DrawString(_fieldText, this.Font, Brushes.DimGray, pad, midHeight);
                 // The divider sits 4 pixels left of the input, so FieldLabelWidth 60 puts it at x
                 // 56.
-                e.Graphics.DrawLine(new Pen(Brushes.Gainsboro), _fieldLabelWidth - 4, 0, _fieldLabelWidth - 4, this.Height);
+                e.Graphics.DrawLine(Pens.Gainsboro, _fieldLabelWidth - 4, 0, _fieldLabelWidth - 4, this.Height);
 
             }
         }
