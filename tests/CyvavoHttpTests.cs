@@ -91,6 +91,17 @@ public class CyvavoHttpTests
         }
     }
 
+    // Keys and values went unencoded, so '&', '=', '+' and spaces split or changed the fields.
+    [Fact]
+    public void HttpHelper_PostFormEncodesPairs()
+    {
+        using (var s = new OneShotServer())
+        {
+            new HttpHelper(null, 5).PostForm(s.Url, new Dictionary<string, string> { { "a", "1&b=2" }, { "c d", "x+y" } });
+            Assert.Equal("a=1%26b%3d2&c+d=x%2by", s.Text);
+        }
+    }
+
     [Fact]
     public void HttpHelper_PutJsonUsesPut()
     {

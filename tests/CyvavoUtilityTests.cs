@@ -260,6 +260,22 @@ public class CyvavoStringTests
         Assert.Equal("<b>x</b>", RegexHelper.html_attribues.Replace("<p><b>x</b></p>", ""));
         Assert.Equal("中文", RegexHelper.lang_ch.Match("abc中文x").Value);
     }
+
+    // Tags holding any of the letters b, i, u, s were kept; entities were never converted.
+    [Fact]
+    public void RegexHelper_KeepsOnlyInlineTags_ConvertsEntities()
+    {
+        Assert.Equal("<i>x</i>y", RegexHelper.html_attribues.Replace("<div><i>x</i><span class=\"c\">y</span></div>", ""));
+        Assert.Equal("¡Ωω∞'&amp;", RegexHelper.ReplaceHtmlCharacterEntities("&iexcl;&Omega;&omega;&#8734;&#39;&amp;"));
+    }
+
+    // The lite site purview entry carried the system-setting type.
+    [Fact]
+    public void VelvilixMenu_LiteSiteEntriesAreSiteType()
+    {
+        var site = VelvilixMenu.GetLiteAll().Single(g => g.id == MainModel.REQUEST_SITE_ID).menus;
+        Assert.All(site, m => Assert.Equal(new[] { VelvilixBussinessType.Site }, m.buss));
+    }
 }
 
 public class CyvavoJsonFileTests

@@ -60,7 +60,7 @@ namespace cyvavo.api
             req.Method = "POST";
             req.ContentType = contentType;
             req.UserAgent = UserAgent;
-            req.Timeout = timeoutSec * 60 * 1000;
+            req.Timeout = timeoutSec * 1000;
             //拼参数字符串  
             StringBuilder builder = new StringBuilder(); 
             builder.Append(parameters); 

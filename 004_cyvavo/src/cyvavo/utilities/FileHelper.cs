@@ -53,13 +53,15 @@ namespace cyvavo.utilities {
                 process.StartInfo = startInfo;
                 try {
                     if (process.Start()) {
+                        // Output is read while the command runs, so a full pipe cannot stall it.
+                        System.Threading.Tasks.Task<string> reading = process.StandardOutput.ReadToEndAsync();
                         // 0 means wait with no limit; any other value is a limit in milliseconds,
                         // and output is read even if that limit passes first.
                         if (milliseconds == 0) process.WaitForExit();
                         else process.WaitForExit(milliseconds);
-                        // ReadToEnd still blocks until the process closes its output, so after a
+                        // The read still ends only when the process closes its output, so after a
                         // timeout this can keep waiting.
-                        output = process.StandardOutput.ReadToEnd();
+                        output = reading.Result;
 
                     }
                 } catch {

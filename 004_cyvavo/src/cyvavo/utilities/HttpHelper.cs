@@ -6,6 +6,7 @@ using System.Text;
 using System.Net.Http;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
+using System.Web;
 namespace cyvavo.utilities {
     /// <summary>
     /// Sends synchronous requests with HttpWebRequest; the encoding both encodes request bodies and
@@ -126,11 +127,11 @@ namespace cyvavo.utilities {
                 int i = 0;
                 foreach (string key in parameters.Keys) {
                     if (i > 0) {
-                        // Keys and values are joined as raw text without URL encoding, so '&' or
-                        // '=' inside a value changes the form fields.
-                        buffer.AppendFormat("&{0}={1}", key, parameters[key]);
+                        // Keys and values are URL-encoded in the helper's encoding, so '&' or '='
+                        // inside a value stays part of it.
+                        buffer.AppendFormat("&{0}={1}", HttpUtility.UrlEncode(key, encoding), HttpUtility.UrlEncode(parameters[key], encoding));
                     } else {
-                        buffer.AppendFormat("{0}={1}", key, parameters[key]);
+                        buffer.AppendFormat("{0}={1}", HttpUtility.UrlEncode(key, encoding), HttpUtility.UrlEncode(parameters[key], encoding));
                     }
                     i++;
                 }

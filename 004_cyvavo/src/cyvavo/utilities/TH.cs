@@ -326,12 +326,11 @@ namespace cyvavo.utilities
         public static Dictionary<string, object> GetFieldsKV(Type type)
         {
             Dictionary<string, object> result = new Dictionary<string, object>();
-            FieldInfo[] fieldInfo = type.GetFields();
+            // A type has values only in its static fields, so only the public static ones are read.
+            FieldInfo[] fieldInfo = type.GetFields(BindingFlags.Public | BindingFlags.Static);
             for (int i = 0; i < fieldInfo.Length; i++)
             {
-                // GetValue receives the loop index as the target object, so for static fields it
-                // is ignored.
-                object obj = fieldInfo[i].GetValue(i);
+                object obj = fieldInfo[i].GetValue(null);
                 // Add throws on a repeated key, which field names within one type never produce
                 // here.
                 result.Add(fieldInfo[i].Name, obj);

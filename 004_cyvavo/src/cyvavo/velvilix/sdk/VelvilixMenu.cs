@@ -247,7 +247,7 @@ namespace cyvavo.velvilix.sdk
                 VelvilixMenu site = new VelvilixMenu(MainModel.REQUEST_SITE_ID, MainModel.REQUEST_SITE_GRP_SITE, "", VelvilixModule.Site);
                 site.Add(MainModel.REQUEST_SITE_KEY_GRP_SETTING, MainModel.REQUEST_SITE_SETTING_URL, MainModel.REQUEST_SITE_KEY_SETTING_DESC, VelvilixBussinessType.Site);
                 site.Add(MainModel.REQUEST_SITE_KEY_GRP_MENU, MainModel.REQUEST_SITE_MENU_URL, MainModel.REQUEST_SITE_KEY_MENU_DESC, VelvilixBussinessType.Site);
-                site.Add(MainModel.REQUEST_SITE_KEY_GRP_PURVIEW, MainModel.REQUEST_SITE_PURVIEW_URL, MainModel.REQUEST_SITE_KEY_PURVIEW_DESC, VelvilixBussinessType.SysSetting);
+                site.Add(MainModel.REQUEST_SITE_KEY_GRP_PURVIEW, MainModel.REQUEST_SITE_PURVIEW_URL, MainModel.REQUEST_SITE_KEY_PURVIEW_DESC, VelvilixBussinessType.Site);
                 site.Add(MainModel.REQUEST_SITE_KEY_GRP_BASERECORD, MainModel.REQUEST_SITE_BASERECORD_URL, MainModel.REQUEST_SITE_KEY_BASERECORD_DESC, VelvilixBussinessType.Site);
                 list.Add(site);
             }
