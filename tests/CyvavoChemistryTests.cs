@@ -62,10 +62,10 @@ public class CyvavoChemistryTests : IDisposable
     [Theory]
     [InlineData("CC>>CCO", true)]
     [InlineData("$RXN\n", true)]
-    [InlineData("[Na+].[Cl-]", true)]
+    [InlineData("[Na+].[Cl-]", false)]
     [InlineData("\\[Na+]", false)]
     [InlineData("CCO", false)]
-    public void IsReact_TakesArrowsRxnfilesAndAnyPlusAsReaction(string smiles, bool reaction)
+    public void IsReact_TakesArrowsRxnfilesAndPlusOutsideBracketsAsReaction(string smiles, bool reaction)
     {
         Assert.Equal(reaction, KetcherServices.IsReact(smiles));
     }
@@ -120,6 +120,7 @@ public class CyvavoChemistryTests : IDisposable
     [Theory]
     [InlineData("CCO", "C2 H6 O")]
     [InlineData("CC>>CCO", "Reactant C2 H6\n\nReactant C2 H6 O\n")]
+    [InlineData("[Na+].[Cl-]", "Cl Na")]
     public void Calculate_LabelsEachMoleculeOfAReactionReactant(string smiles, string formula)
     {
         var r = Json(KetcherServices.Calculate(new CalculateCommandData { @struct = smiles }));
@@ -134,6 +135,15 @@ public class CyvavoChemistryTests : IDisposable
         var p = Json(StructureSearch.GetMolPropertys("CC>>CCO"));
         Assert.Equal(":30.069g/mol<br />:46.068g/mol", (string)p["molecularWeight"]);
         Assert.Equal("", (string)p["inchi"]);
+    }
+
+    [Fact]
+    public void Recognize_NeverReadsAnEarlierRunsOutput()
+    {
+        string earlier = Path.Combine(Environment.CurrentDirectory, "temp.mol");
+        File.WriteAllText(earlier, "CCO");
+        try { Assert.ThrowsAny<IOException>(() => KetcherServices.Recognize(new byte[] { 1 })); } // the recognition tool is not here
+        finally { File.Delete(earlier); }
     }
 
     [Fact]

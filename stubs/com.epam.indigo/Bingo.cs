@@ -34,8 +34,9 @@ public class Bingo
 
     public static Bingo createDatabaseFile(Indigo indigo, string path, string type, string options)
     {
+        if (type != "molecule" && type != "reaction") throw new IndigoException("bingo: unknown database type " + type);
         Directory.CreateDirectory(path);
-        var bingo = new Bingo(indigo, path, type == "R");
+        var bingo = new Bingo(indigo, path, type == "reaction");
         File.WriteAllText(bingo.file, (bingo.reactions ? "R" : "M") + "\n");
         return bingo;
     }

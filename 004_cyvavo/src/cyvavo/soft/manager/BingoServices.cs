@@ -43,7 +43,7 @@ namespace cyvavo.soft.manager
                 // opened.
                 if (!Directory.Exists(info.indexFilePath) || Directory.GetFiles(info.indexFilePath).Length < 1)
                 {
-                    instance.index = Bingo.createDatabaseFile(indigo, info.indexFilePath, type, "");
+                    instance.index = Bingo.createDatabaseFile(indigo, info.indexFilePath, type == "R" ? "reaction" : "molecule", "");
                 }
                 else instance.index = Bingo.loadDatabaseFile(indigo, info.indexFilePath, "");
                 instance.systemId = systemId;

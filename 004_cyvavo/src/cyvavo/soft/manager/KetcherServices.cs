@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using cyvavo.utilities;
 namespace cyvavo.soft.manager
 {
@@ -18,13 +19,14 @@ namespace cyvavo.soft.manager
             }
         }
         /// <summary>
-        /// Treats the text as a reaction if it has "&gt;&gt;", starts with "$RXN", or has a "+" and
-        /// does not start with a backslash. A charged SMILES such as "[Na+]" therefore counts as a
-        /// reaction. GetIndigo repeats this test and must be kept in step with it.
+        /// Treats the text as a reaction if it has "&gt;&gt;", starts with "$RXN", or has a "+" outside
+        /// square brackets and does not start with a backslash. The "+" of a charged atom such as
+        /// "[Na+]" sits inside brackets, so a charged molecule is not a reaction. GetIndigo repeats
+        /// this test and must be kept in step with it.
         /// </summary>
         public static bool IsReact(string smiles)
         {
-            return (smiles.IndexOf(">>") > -1 || smiles.StartsWith("$RXN")) || (!smiles.StartsWith("\\") && (smiles.IndexOf("+") > -1));
+            return (smiles.IndexOf(">>") > -1 || smiles.StartsWith("$RXN")) || (!smiles.StartsWith("\\") && Regex.IsMatch(smiles, @"\+(?![^\[]*\])"));
         }
         /// <summary>
         /// Every call makes its own Indigo instance, so options set on mol.indigo() affect only
@@ -32,7 +34,7 @@ namespace cyvavo.soft.manager
         /// </summary>
         public static IndigoObject GetIndigo(string smiles, out bool isReact)
         {
-            if ((smiles.IndexOf(">>") > -1 || smiles.StartsWith("$RXN")) || (!smiles.StartsWith("\\") && (smiles.IndexOf("+") > -1)))
+            if ((smiles.IndexOf(">>") > -1 || smiles.StartsWith("$RXN")) || (!smiles.StartsWith("\\") && Regex.IsMatch(smiles, @"\+(?![^\[]*\])")))
             {
                 isReact = true;
                 return new Indigo().loadReaction(smiles);
@@ -59,6 +61,7 @@ namespace cyvavo.soft.manager
             var bmp = renderer.renderToBitmap(mol);
             var ms = new System.IO.MemoryStream();
             bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+            bmp.Dispose();
             return ms.ToArray();
         }
 
@@ -248,21 +251,24 @@ namespace cyvavo.soft.manager
         public static byte[] Recognize(byte[] data)
         {
 
-            // The fixed temp.png and temp.mol paths sit in the working directory and are shared by
-            // all callers, so two calls running at once can overwrite each other's files.
+            // Each call takes its own .png and .mol names in the working directory, so calls running
+            // at once do not overwrite each other's files, and no earlier run's output is read.
             string root_path = Environment.CurrentDirectory;
             string indigo = Path.Combine(root_path, @"tools\indigo-cano\indigo-cano.exe");
-            string param = Path.Combine(root_path, "temp.png");
-            string out_in = Path.Combine(root_path, "temp.mol");
+            string name = Guid.NewGuid().ToString("N");
+            string param = Path.Combine(root_path, name + ".png");
+            string out_in = Path.Combine(root_path, name + ".mol");
             MemoryStream input = new MemoryStream(data);
             FileStream output = new FileStream(param, FileMode.Create);
             input.WriteTo(output);
             input.Close(); output.Close();
             input = null; output = null;
-            // The external tool gets 30000 ms. The output file is read afterwards, and if the run
-            // failed it may be stale or missing.
+            // The external tool gets 30000 ms. The output file is read afterwards; if the run
+            // failed it is missing and reading it throws.
             FileHelper.ExecuteDos(indigo + @" -in " + param + " -out " + out_in, 30000);
+            Helper.DeleteFile(param);
             string smile = FileHelper.ReaderFileData(out_in);
+            Helper.DeleteFile(out_in);
 
             IndigoObject mol = GetIndigo(smile, out bool isReact);
 

@@ -176,6 +176,7 @@ namespace cyvavo.soft.manager
 
             MemoryStream ms1 = new MemoryStream();
             image.Save(ms1, ImageFormat.Png);
+            image.Dispose();
             return ms1.ToArray();
         }
 
@@ -197,7 +198,7 @@ namespace cyvavo.soft.manager
             {
                 try
                 {
-                    IndigoObject molecule = new Indigo().loadMolecule(TH.GetString(r["structure"]));
+                    IndigoObject molecule = writer.indigo().loadMolecule(TH.GetString(r["structure"]));
                     molecule.setName(TH.GetString(r[config.name]));
 
                     foreach (var kv in config.mapping)
