@@ -276,7 +276,7 @@ namespace cyvavo.soft.manager
                     var dt = GetDataFromServer<System.Data.DataSet>($"Load{_licenseType}", pack, "license");
                     var _row = dt.Tables[0].Rows[0];
                     dbName = utilities.TH.GetString(_row["DBName"]);
-                    return string.Format("Data Source={0},{3};Initial Catalog={2};Integrated Security=True", _row["DBServer"], _row["DBSName"], _row["DBName"], _row["DBName"]);
+                    return string.Format("Data Source={0};Initial Catalog={2};Integrated Security=True", _row["DBServer"], _row["DBSName"], _row["DBName"], _row["DBName"]);
                 }
                 else
                 {
@@ -291,11 +291,11 @@ namespace cyvavo.soft.manager
                     var list = new List<string>();
                     foreach (var config in configs)
                     {
-                        if (config.IndexOf("<add ") > 0)
+                        if (config.StartsWith("add "))
                         {
                             start = config.IndexOf("connectionString=\"");
 
-                            var cs = config.Substring(start + 7, config.IndexOf('"', start + 7) - start - 7);
+                            var cs = config.Substring(start + 18, config.IndexOf('"', start + 18) - start - 18);
 
                             list.Add(cs);
                         }
@@ -368,6 +368,7 @@ namespace cyvavo.soft.manager
                     {
                         var controller = new ServiceController(service.ServiceName);
                         controller.Start();
+                        controller.Dispose();
                     }
                     return true;
                 }

@@ -46,6 +46,8 @@ namespace cyvavo.softmanager.utilities
             proc.StartInfo = info;
 
             proc.Start();
+
+            proc.Dispose();
         }
 
         /// <summary>
@@ -62,6 +64,7 @@ namespace cyvavo.softmanager.utilities
                     {
                         var controller = new ServiceController(service.ServiceName);
                         controller.Start();
+                        controller.Dispose();
                     }
                     return true;
                 }
@@ -103,7 +106,7 @@ namespace cyvavo.softmanager.utilities
                 string[] name = { "Microsoft Visual C++ 2017 x86 Additional Runtime", "Microsoft Visual C++ 2017 x86 Minimum Runtime", "Microsoft Visual C++ 2017 X64 Additional Runtime", "Microsoft Visual C++ 2017 X64 Minimum Runtime", "Microsoft Visual C++ 2017 Redistributable" };
                 foreach (string n in name)
                 {
-                    var temp = list.FirstOrDefault(x => x.Contains(n));
+                    var temp = list.FirstOrDefault(x => x.IndexOf(n, StringComparison.OrdinalIgnoreCase) > -1);
                     if (!string.IsNullOrEmpty(temp))
                     {
                         return true;
@@ -136,6 +139,7 @@ namespace cyvavo.softmanager.utilities
                 {
                     getKeyValue(tempKey, keyName, ref list);
                 }
+                tempKey.Close();
             }
         }
 
@@ -145,9 +149,9 @@ namespace cyvavo.softmanager.utilities
         /// </summary>
         public void VC2017Download()
         {
-            var url = "http://mirror.example/vc_redist.x86.exe";
+            var url = "https://mirror.example/vc_redist.x86.exe";
 
-            var url2 = "http://mirror.example/vc_redist.x64.exe";
+            var url2 = "https://mirror.example/vc_redist.x64.exe";
 
             downloadFileV2(url, this._root + "\\software\\vc_redist.x86.exe");
 

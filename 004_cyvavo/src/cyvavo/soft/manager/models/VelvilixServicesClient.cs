@@ -60,8 +60,9 @@ namespace cyvavo.soft.manager.models
         }
         /// <summary>
         /// Sends one JSON request and reads one framed reply. The reply starts with a 4-byte
-        /// big-endian status, followed by the payload. Status 200 returns the payload. Status 500,
-        /// or any exception, throws a WarningException. Any other status returns null.
+        /// big-endian status, followed by the payload. Status 200 returns the payload. Any other
+        /// status, or any exception, throws a WarningException with the reply's text or the
+        /// exception's message, the exception kept as its inner exception.
         /// </summary>
         byte[] PipeRunReturnBytes(VelvilixServicesEventCode code, String str,byte[] file=null)
         {
@@ -74,13 +75,14 @@ namespace cyvavo.soft.manager.models
             // bad framing or a broken pipe, ends in the throw below.
             var code2 = 500;
             string message = "";
+            Exception error = null;
             NamedPipeClientStream pipeClient =
             new NamedPipeClientStream(Laguage.Current.GetWords(36058), this.serverName,
                 PipeDirection.InOut, PipeOptions.None, TokenImpersonationLevel.Impersonation);
             try
             {
-                // Waits at most 10000 ms for the service. A timeout is swallowed by the catch
-                // below, so it surfaces as a WarningException with an empty message.
+                // Waits at most 10000 ms for the service. A timeout is caught below, so it
+                // surfaces as a WarningException with the timeout's message.
                 pipeClient.Connect(10000);
                 var ss = new PipeStreamInput(pipeClient);
                 ss.WriteString(Newtonsoft.Json.JsonConvert.SerializeObject(arg));
@@ -96,21 +98,22 @@ namespace cyvavo.soft.manager.models
                     return msg;
                 }
                 // For a non-200 status the payload is read as UTF-8 text and becomes the exception
-                // message when the status is 500.
+                // message.
                 message=Encoding.UTF8.GetString(msg);
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                message = ex.Message;
+                error = ex;
             }
             finally
             {
                 pipeClient.Close();
                 pipeClient.Dispose();
             }
-            // Only 500 throws. Other non-success codes fall through and return null, so string
-            // callers get null bytes to decode.
-            if (code2 == 500)
-                throw new WarningException(message);
+            // Every non-success code throws, so string callers never get null bytes to decode.
+            if (code2 != 200)
+                throw new WarningException(message, error);
             return null;
         }
         /// <summary>
@@ -421,7 +424,7 @@ namespace cyvavo.soft.manager.models
         }
         /// <summary>
         /// Reads a 4-byte big-endian length, then loops until that many bytes arrive. If the stream
-        /// ends early, the rest of the buffer stays zero and is still returned.
+        /// ends early, it throws EndOfStreamException.
         /// </summary>
         public byte[] ReadBytes()
         {
@@ -435,7 +438,7 @@ namespace cyvavo.soft.manager.models
             {
                 int read = ioStream.Read(inBuffer, offset, num - offset);
                 if (read <= 0)
-                    break;
+                    throw new EndOfStreamException();
                 offset += read;
             }
             return inBuffer;
