@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using cyvavo.soft.manager;
 using cyvavo.soft.manager.models;
 using cyvavo.utilities;
+using ICSharpCode.SharpZipLib.Zip;
 using Xunit;
 
 namespace tests
@@ -117,6 +118,30 @@ namespace tests
             Assert.True(new HardwareInfo().PortInUse(port));
             listener.Stop();
             Assert.False(new HardwareInfo().PortInUse(port));
+        }
+
+        // Runs the upgrade's unpacking step on www\app.zip. The manager's constructor asks SQL Server
+        // for the database version, so it is made bare and given what the step reads.
+        [Theory]
+        [InlineData("readme.txt")]
+        [InlineData("bin/readme.txt")]
+        [InlineData("\\bin\\readme.txt")]
+        public void UpgradeUnpacksTheAppZip(string entry)
+        {
+            string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(root, "www"));
+            using (var zip = new ZipOutputStream(File.Create(Path.Combine(root, "www", "app.zip"))) { NameTransform = null })
+            {
+                zip.PutNextEntry(new ZipEntry(entry));
+                zip.Write(Encoding.UTF8.GetBytes("text"), 0, 4);
+            }
+            var manager = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(UpgradeManger));
+            foreach (var (name, value) in new (string, object)[] { ("www", root + "\\www"), ("version", new BrimevoProductVersion { Version = "1.0.0.1" }),
+                ("config", new JaltetoUpgradeConfig { LastVersion = "1.0.0.2" }), ("S", new ShowTipEvent((text, finish) => { })) })
+                typeof(UpgradeManger).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, value);
+            typeof(UpgradeManger).GetMethod("Step3", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(manager, null);
+            Assert.Equal("text", File.ReadAllText(Path.Combine(root, "www", entry.TrimStart('\\').Replace('\\', '/'))));
+            Directory.Delete(root, true);
         }
 
         // Calls the wizard's confirm handler on the real form; each message box it opens is read and

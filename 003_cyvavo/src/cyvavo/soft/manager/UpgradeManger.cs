@@ -249,9 +249,9 @@ namespace cyvavo.soft.manager
                     ZipEntry theEntry;
                     while ((theEntry = s.GetNextEntry()) != null)
                     {
-                        if (theEntry.Name.LastIndexOf("\\") > 0)
+                        if (theEntry.Name.LastIndexOfAny(new[] { '\\', '/' }) > 0)
                         {
-                            var path = GetEntryPath(theEntry.Name.Substring(0, theEntry.Name.LastIndexOf('\\')));
+                            var path = GetEntryPath(theEntry.Name.Substring(0, theEntry.Name.LastIndexOfAny(new[] { '\\', '/' })));
                             if (!Directory.Exists(path))
                             {
                                 Directory.CreateDirectory(path); //生成解压目录
@@ -299,8 +299,8 @@ namespace cyvavo.soft.manager
 
         private string GetEntryPath(string name)
         {
-            string root = Path.GetFullPath(this.www).TrimEnd('\\', '/') + "\\";
-            string full = Path.GetFullPath(this.www + name);
+            string root = Path.GetFullPath(this.www).TrimEnd('\\', '/') + Path.DirectorySeparatorChar;
+            string full = Path.GetFullPath(root + name.TrimStart('\\', '/'));
             if (!full.StartsWith(root, StringComparison.OrdinalIgnoreCase))
                 throw new InvalidDataException("压缩包条目路径无效：" + name);
             return full;
