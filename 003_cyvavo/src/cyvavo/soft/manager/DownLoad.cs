@@ -127,7 +127,7 @@ namespace cyvavo.soft.manager
             FileHelper.CreateFolder(d3);
             FileHelper.CreateFolder(packsDir);
 
-            SetFolderACL(d1, "Everyone", FileSystemRights.FullControl, AccessControlType.Allow);
+            SetFolderACL(d1, "Everyone", FileSystemRights.ReadAndExecute, AccessControlType.Allow);
             SetFolderACL(d2, "Everyone", FileSystemRights.FullControl, AccessControlType.Allow);
             SetFolderACL(d3, "Everyone", FileSystemRights.FullControl, AccessControlType.Allow);
             SetFolderACL(packsDir, "Everyone", FileSystemRights.FullControl, AccessControlType.Allow);
@@ -249,8 +249,14 @@ namespace cyvavo.soft.manager
             using (var webClient = new WebClient())
             {
                 SiteDownloadProgress();
-                webClient.DownloadFile(url, save);
-                siteDownloadFinish = true;
+                try
+                {
+                    webClient.DownloadFile(url, save);
+                }
+                finally
+                {
+                    siteDownloadFinish = true;
+                }
             }
             if (!File.Exists(save))
             {
@@ -292,9 +298,9 @@ namespace cyvavo.soft.manager
                     {
                         throw new InvalidDataException("压缩包条目路径无效：" + theEntry.Name);
                     }
-                    if (theEntry.Name.LastIndexOf("\\") > 0)
+                    if (theEntry.Name.LastIndexOfAny(new[] { '\\', '/' }) > 0)
                     {
-                        var fname_zreo = theEntry.Name.Substring(0, theEntry.Name.LastIndexOf('\\'));
+                        var fname_zreo = theEntry.Name.Substring(0, theEntry.Name.LastIndexOfAny(new[] { '\\', '/' }));
                         if (!Directory.Exists(destFolder + fname_zreo))
                         {   //如果无文件夹，则新建
                             Directory.CreateDirectory(destFolder + fname_zreo);
@@ -362,22 +368,22 @@ namespace cyvavo.soft.manager
                 ZipEntry theEntry;
                 while ((theEntry = s.GetNextEntry()) != null)
                 {
-                    if (!IsInsideFolder(root, packsDir + theEntry.Name))
+                    if (!IsInsideFolder(packsDir, packsDir + "\\" + theEntry.Name))
                     {
                         throw new InvalidDataException("压缩包条目路径无效：" + theEntry.Name);
                     }
-                    if (theEntry.Name.LastIndexOf("\\") > 0)
+                    if (theEntry.Name.LastIndexOfAny(new[] { '\\', '/' }) > 0)
                     {
-                        var fname_zreo = theEntry.Name.Substring(0, theEntry.Name.LastIndexOf('\\'));
-                        if (!Directory.Exists(packsDir + fname_zreo))
+                        var fname_zreo = theEntry.Name.Substring(0, theEntry.Name.LastIndexOfAny(new[] { '\\', '/' }));
+                        if (!Directory.Exists(packsDir + "\\" + fname_zreo))
                         {   //如果无文件夹，则新建
-                            Directory.CreateDirectory(packsDir + fname_zreo);
+                            Directory.CreateDirectory(packsDir + "\\" + fname_zreo);
                         }
                     }
 
                     if (!theEntry.IsDirectory) //是文件
                     {
-                        var fileName = packsDir + theEntry.Name;
+                        var fileName = packsDir + "\\" + theEntry.Name;
                         if (!string.IsNullOrEmpty(fileName))
                         {
                             Helper.DeleteFile(fileName);
@@ -483,11 +489,14 @@ move 'c3lite_Log' to '{sqlRoot}\\data\\c3lite_log.LDF'";
             p.StartInfo.FileName = "sc.exe";//执行程序文件名
             p.StartInfo.Arguments = " create c3lite binPath= \"" + root.ToString() + "\\www\\c3lite.exe\" displayname= \"Jalteto C3Lite Host\" ";
             p.Start();
+            p.WaitForExit();
+            p.Dispose();
 
             var p2 = new Process();//创建进程
             p2.StartInfo.FileName = "cmd.exe";//执行程序文件名
             p2.StartInfo.Arguments = " /c sc description c3lite \"示例化学进销存(C3Lite)主机服务，禁用此服务将导致站点无法访问。\"";
             p2.Start();
+            p2.Dispose();
 
             try
             {

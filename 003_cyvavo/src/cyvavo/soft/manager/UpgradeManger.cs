@@ -122,6 +122,7 @@ namespace cyvavo.soft.manager
                 catch (Exception e)
                 {
                     S("下载错误：" + e.Message);
+                    throw;
                 }
                 finally
                 {
@@ -157,11 +158,15 @@ namespace cyvavo.soft.manager
                 foreach (var p in processes)
                 {
                     p.Kill();
+                    p.WaitForExit();
                 }
 
                 System.ServiceProcess.ServiceController sc = Helper.GetService(C3liteServiceName);
                 if (sc != null && sc.Status != ServiceControllerStatus.Stopped)
+                {
                     sc.Stop();
+                    sc.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromMinutes(1));
+                }
             }
             catch
             {
@@ -192,9 +197,9 @@ namespace cyvavo.soft.manager
                         {
                             db.ExecuteNonQuery(item.Value);
                         }
+                        db.ExecuteNonQuery("EXEC sys.sp_updateextendedproperty @name=N'version', @value=@value", new[] { new System.Data.SqlClient.SqlParameter("@value", item.Key ?? "") });
+                        dbIndex = Helper.GetVersionIndex(item.Key);
                     }
-                    db.ExecuteNonQuery("EXEC sys.sp_updateextendedproperty @name=N'version', @value=@value", new[] { new System.Data.SqlClient.SqlParameter("@value", item.Key ?? "") });
-                    dbIndex = Helper.GetVersionIndex(item.Key);
                 }
             }
             catch (Exception e)
