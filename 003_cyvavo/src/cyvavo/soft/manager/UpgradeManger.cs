@@ -122,6 +122,7 @@ namespace cyvavo.soft.manager
                 catch (Exception e)
                 {
                     S("下载错误：" + e.Message);
+                    throw;
                 }
                 finally
                 {
@@ -157,11 +158,15 @@ namespace cyvavo.soft.manager
                 foreach (var p in processes)
                 {
                     p.Kill();
+                    p.WaitForExit();
                 }
 
                 System.ServiceProcess.ServiceController sc = Helper.GetService(C3liteServiceName);
                 if (sc != null && sc.Status != ServiceControllerStatus.Stopped)
+                {
                     sc.Stop();
+                    sc.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromMinutes(1));
+                }
             }
             catch
             {
@@ -192,9 +197,9 @@ namespace cyvavo.soft.manager
                         {
                             db.ExecuteNonQuery(item.Value);
                         }
+                        db.ExecuteNonQuery("EXEC sys.sp_updateextendedproperty @name=N'version', @value=@value", new[] { new System.Data.SqlClient.SqlParameter("@value", item.Key ?? "") });
+                        dbIndex = Helper.GetVersionIndex(item.Key);
                     }
-                    db.ExecuteNonQuery("EXEC sys.sp_updateextendedproperty @name=N'version', @value=@value", new[] { new System.Data.SqlClient.SqlParameter("@value", item.Key ?? "") });
-                    dbIndex = Helper.GetVersionIndex(item.Key);
                 }
             }
             catch (Exception e)
@@ -249,9 +254,9 @@ namespace cyvavo.soft.manager
                     ZipEntry theEntry;
                     while ((theEntry = s.GetNextEntry()) != null)
                     {
-                        if (theEntry.Name.LastIndexOf("\\") > 0)
+                        if (theEntry.Name.LastIndexOfAny(new[] { '\\', '/' }) > 0)
                         {
-                            var path = GetEntryPath(theEntry.Name.Substring(0, theEntry.Name.LastIndexOf('\\')));
+                            var path = GetEntryPath(theEntry.Name.Substring(0, theEntry.Name.LastIndexOfAny(new[] { '\\', '/' })));
                             if (!Directory.Exists(path))
                             {
                                 Directory.CreateDirectory(path); //生成解压目录
@@ -299,8 +304,8 @@ namespace cyvavo.soft.manager
 
         private string GetEntryPath(string name)
         {
-            string root = Path.GetFullPath(this.www).TrimEnd('\\', '/') + "\\";
-            string full = Path.GetFullPath(this.www + name);
+            string root = Path.GetFullPath(this.www).TrimEnd('\\', '/') + Path.DirectorySeparatorChar;
+            string full = Path.GetFullPath(root + name.TrimStart('\\', '/'));
             if (!full.StartsWith(root, StringComparison.OrdinalIgnoreCase))
                 throw new InvalidDataException("压缩包条目路径无效：" + name);
             return full;
