@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
@@ -39,6 +40,31 @@ public class CyvavoOrmTests
         var q = new DQ<OrmRow> { orderBy = orderBy };
         if (page) q.Limit(5, 10);
         Assert.Equal(expected, q.GetSql());
+        Assert.Equal(expected, q.GetSql());
+    }
+
+    // DB.Data is not set here, so the calls stop after their SQL is built.
+    [Fact]
+    public void DQ_Scalar_ClosesSum()
+    {
+        var q = new DQ<OrmRow> { fields = "Id" };
+        Assert.Throws<NullReferenceException>(() => q.Scalar<int>());
+        Assert.Equal("SELECT  SUM(Id) FROM T_Row", q.GetSql());
+    }
+
+    [Fact]
+    public void DU_Delete_EmptyRecordIsRefused()
+    {
+        Assert.Throws<WarningException>(() => new DU<OrmRow>(new OrmRow()).Delete());
+    }
+
+    [Fact]
+    public void StringHelper_PageAndTotalSql()
+    {
+        const string page = "select * from (select * from (select ROW_NUMBER() over (order by LSEditDate desc) as id, a from t)as temptable) temp where temp.id between ";
+        Assert.Equal(page + "11 and 20", StringHelper.GetPageSql("select a from t", 2, 10));
+        Assert.Equal(page + "@P{0} and @P{1}", StringHelper.GetPageSql("select a from t"));
+        Assert.Equal("select count(*) as icount from t", StringHelper.GetTotalSql("select a from t order by a", true));
     }
 
     // Field(string) used to drop its name, so the key's value was never found.

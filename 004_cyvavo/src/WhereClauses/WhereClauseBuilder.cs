@@ -91,13 +91,13 @@ namespace WhereClauses
             {
                 MemberExpression updated = node.Update(Visit(node.Expression));
                 PropertyInfo property = node.Member as PropertyInfo;
-                // Fields and other non-property members push nothing onto the stack.
-                if (property == null)
+                // Fields push their name as properties do; other members push nothing.
+                if (property == null && !(node.Member is FieldInfo))
                 {
                     return node;
                 }
 
-                operands.Push(string.Format(StringTable.Get(34124), property.Name));
+                operands.Push(string.Format(StringTable.Get(34124), node.Member.Name));
             }
             else
             {
@@ -147,8 +147,9 @@ namespace WhereClauses
 
                 Visit(first);
                 Visit(second);
-                // The value operand was visited last, so it is popped before the column.
-                string parameterName = operands.Pop();
+                // The value operand was visited last, so it is popped before the column. A call
+                // with no argument pushed no value, so only the column is popped.
+                string parameterName = second == null ? string.Empty : operands.Pop();
                 string column = operands.Pop();
                 AppendMethodCall(node.Method.Name, column, parameterName);
             }

@@ -4,6 +4,7 @@ namespace cyvavo.orm
     using System.Collections.Generic;
     using System.Data;
     using System.Data.SqlClient;
+    using System.Linq;
     using System.Linq.Expressions;
     using cyvavo.utilities;
 
@@ -47,11 +48,13 @@ namespace cyvavo.orm
         public DQ<T> Where(Expression<Func<T, bool>> ex)
         {
             this.analysis.Parse(ex);
-            this.condition = this.analysis.SqlResult;
-            // Parameters accumulate across Where calls, while condition keeps only the latest
-            // filter.
+            // A later Where is ANDed to the filter already held. analysis keeps every parameter
+            // it made, so only those not yet held are added.
+            this.condition = String.IsNullOrEmpty(this.condition)
+                ? this.analysis.SqlResult
+                : "(" + this.condition + ") AND (" + this.analysis.SqlResult + ")";
             if (this.analysis.Parameters.Count > 0)
-                this.parameters.AddRange(this.analysis.Parameters);
+                this.parameters.AddRange(this.analysis.Parameters.Except(this.parameters));
 
             return this;
         }
@@ -89,9 +92,8 @@ namespace cyvavo.orm
         public Ttype Scalar<Ttype>()
         {
             this.icount = -1;
-            // Prefixes SUM( to whatever fields already holds, so the result is valid only if the
-            // selected fields supply the closing parenthesis.
-            this.fields = @"SUM(" + this.fields;
+            // Wraps whatever fields already holds in SUM().
+            this.fields = @"SUM(" + this.fields + ")";
             var scObject = DB.Data.ExecuteScalar(this.GetSql(), this.parameters.ToArray());
             if (!TH.IsNull(scObject))
                 return (Ttype)TH.Convert(typeof(Ttype), scObject, true);
@@ -167,17 +169,18 @@ namespace cyvavo.orm
             if (String.IsNullOrEmpty(this.fields))
                 this.fields = "*";
 
+            string rowNumber = "";
             if (this.offset > -1)
             {
-                // Every call prepends another ROW_NUMBER column to fields, so calling this twice
-                // on one instance duplicates it. The row order falls back to CreateDate DESC when
+                // The ROW_NUMBER column is kept out of fields, so calling this twice on one
+                // instance gives the same SQL. The row order falls back to CreateDate DESC when
                 // no ordering was given.
-                this.fields = @"ROW_NUMBER() OVER(ORDER BY " +
-                              (string.IsNullOrEmpty(this.orderBy) ? "CreateDate DESC" : this.orderBy)
-                              + @") AS Row," + this.fields;
+                rowNumber = @"ROW_NUMBER() OVER(ORDER BY " +
+                            (string.IsNullOrEmpty(this.orderBy) ? "CreateDate DESC" : this.orderBy)
+                            + @") AS Row,";
             }
 
-            sql = sql + " " + this.fields + " FROM " + new T().Schema.TableName;
+            sql = sql + " " + rowNumber + this.fields + " FROM " + new T().Schema.TableName;
             if (!String.IsNullOrEmpty(this.condition))
                 sql = sql + " WHERE " + this.condition;
 

@@ -4,6 +4,7 @@ namespace cyvavo.orm
 {
     using System;
     using System.Collections.Generic;
+    using System.ComponentModel;
     using System.Data;
     using System.Data.SqlClient;
     using System.Linq.Expressions;
@@ -28,8 +29,11 @@ namespace cyvavo.orm
         public int Delete()
         {
             // Every field in Record becomes part of an equality filter; an empty Record leaves no
-            // WHERE clause and deletes all rows.
-            var sql = @"DELETE FROM " + this.info.Schema.TableName + this.UpdateFieldCondition();
+            // WHERE clause, so nothing is deleted and an error is thrown.
+            string fieldCondition = this.UpdateFieldCondition();
+            if (String.IsNullOrEmpty(fieldCondition))
+                throw new WarningException(@"对不起，语句错误！");
+            var sql = @"DELETE FROM " + this.info.Schema.TableName + fieldCondition;
             return DB.Data.ExecuteScalarInt(sql, this.parameters.ToArray());
         }
 

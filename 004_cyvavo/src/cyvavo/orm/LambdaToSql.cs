@@ -45,10 +45,10 @@ namespace cyvavo.orm
                 // the SQL text instead.
                 if (item.Value == null)
                 {
-                    // The lookarounds need the name to be bounded by whitespace, a comma or a
-                    // parenthesis. That way a name ending in 1 is not matched inside one ending in
-                    // 10.
-                    string pattern = @"(?<=[\s,(])" + item.Key.ToString() + @"(?=[\s,)])";
+                    // The match is the whole comparison "(column = name)" or "(column <> name)",
+                    // closed by its parenthesis. That way a name ending in 1 is not matched inside
+                    // one ending in 10.
+                    string pattern = @"\([^()=<>]*(=|<>)\s*" + item.Key.ToString() + @"\s*\)";
                     MatchCollection ms = Regex.Matches(SqlResult, pattern);
                     foreach (var m in ms)
                     {
@@ -73,7 +73,7 @@ namespace cyvavo.orm
                     Parameters.Add(new SqlParameter(item.Key.ToString(), item.Value));
                 }
             }
-            return generator.JoinOperands();
+            return SqlResult;
         }
     }
 }

@@ -20,11 +20,11 @@ namespace cyvavo.utilities
                 throw new WarningException(@"对不起，语句错误！");
             string strSqlLeft = Sql.Substring(0, ma.Index - 1);
             string strSqlRight = Sql.Substring(ma.Index);
-            string strSqlRecore = @"(select ROW_NUMBER() over (order by LSEditDate desc) as id" + strSqlRight + @")as temptable";
+            string strSqlRecore = @"(select ROW_NUMBER() over (order by LSEditDate desc) as id,";
             regex = new Regex(@"\bselect\b", RegexOptions.IgnoreCase);
             ma = regex.Match(strSqlLeft);
-            strSqlPage = @"select * from " + strSqlRecore + strSqlLeft.Substring(ma.Index + ma.Length);
-            strSqlPage = @"select * from (" + strSqlPage + @") temp where temp.id between @P{0}, @P{1}";
+            strSqlPage = @"select * from " + strSqlRecore + strSqlLeft.Substring(ma.Index + ma.Length) + " " + strSqlRight + @")as temptable";
+            strSqlPage = @"select * from (" + strSqlPage + @") temp where temp.id between @P{0} and @P{1}";
             return strSqlPage;
         }
         public static string GetTotalSql(string Sql, bool ThowException)
@@ -38,7 +38,7 @@ namespace cyvavo.utilities
                 select = cp.IndexOf(Sql, "select", select + 4, CompareOptions.IgnoreCase);
                 subfrom = cp.IndexOf(Sql, "from", subfrom + 6, CompareOptions.IgnoreCase);
             }
-            Sql = Sql.Substring(select);
+            Sql = Sql.Substring(from);
             int order = cp.IndexOf(Sql, @"order by", CompareOptions.IgnoreCase);
             if (order < 0)
                 if (ThowException)
@@ -498,10 +498,10 @@ namespace cyvavo.utilities
                 throw new WarningException(@"对不起，语句错误！");
             string strSqlLeft = Sql.Substring(0, ma.Index - 1);
             string strSqlRight = Sql.Substring(ma.Index);
-            string strSqlRecore = @"(select ROW_NUMBER() over (order by LSEditDate desc) as id" + strSqlRight + @")as temptable";
+            string strSqlRecore = @"(select ROW_NUMBER() over (order by LSEditDate desc) as id,";
             regex = new Regex(@"\bselect\b", RegexOptions.IgnoreCase);
             ma = regex.Match(strSqlLeft);
-            strSqlPage = @"select * from " + strSqlRecore + strSqlLeft.Substring(ma.Index + ma.Length);
+            strSqlPage = @"select * from " + strSqlRecore + strSqlLeft.Substring(ma.Index + ma.Length) + " " + strSqlRight + @")as temptable";
             strSqlPage = string.Format(@"select * from ({0}) temp where temp.id between {1} and {2}", strSqlPage, (pageSize * (pageIndex - 1)) + 1, pageSize * pageIndex);
             return strSqlPage;
         }

@@ -102,10 +102,9 @@ namespace cyvavo.orm.Lambda
                 // pushed afterwards.
                 MemberExpression json_state = b.Update(this.Visit(b.Expression));
                 PropertyInfo property = b.Member as PropertyInfo;
-                // Field members push nothing, which leaves the stack one short for any enclosing
-                // binary or method node.
-                if (property == null) return b;
-                this.jsonpraser.Push(string.Format(EncodedStrings.Get(34124), property.Name));
+                // Fields push their name as properties do; other members push nothing.
+                if (property == null && !(b.Member is FieldInfo)) return b;
+                this.jsonpraser.Push(string.Format(EncodedStrings.Get(34124), b.Member.Name));
             }
             else
             {
@@ -142,8 +141,7 @@ namespace cyvavo.orm.Lambda
                         method = b.Object;
 
                         // An instance call with no arguments leaves node null, and visiting null
-                        // pushes nothing, so the two pops below need method to have pushed both
-                        // fragments.
+                        // pushes nothing, so only the name is popped below.
                         if (b.Arguments.Count > 0)
                         {
                             node = b.Arguments[0];
@@ -160,7 +158,7 @@ namespace cyvavo.orm.Lambda
                 // the value.
                 this.Visit(method);
                 this.Visit(node);
-                string strvalue = this.jsonpraser.Pop();
+                string strvalue = node == null ? string.Empty : this.jsonpraser.Pop();
                 string strname = this.jsonpraser.Pop();
                 this.GetMethodCallStr(b.Method.Name, strname, strvalue);
             }
