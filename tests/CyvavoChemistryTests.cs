@@ -142,8 +142,15 @@ public class CyvavoChemistryTests : IDisposable
     {
         string earlier = Path.Combine(Environment.CurrentDirectory, "temp.mol");
         File.WriteAllText(earlier, "CCO");
-        try { Assert.ThrowsAny<IOException>(() => KetcherServices.Recognize(new byte[] { 1 })); } // the recognition tool is not here
-        finally { File.Delete(earlier); }
+        try
+        {
+            // The recognition tool is not here, so this run leaves no output of its own to read.
+            Assert.ThrowsAny<IOException>(() => KetcherServices.Recognize(new byte[] { 1 }));
+        }
+        finally
+        {
+            File.Delete(earlier);
+        }
     }
 
     [Fact]
