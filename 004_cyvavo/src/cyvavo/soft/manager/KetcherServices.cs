@@ -21,8 +21,8 @@ namespace cyvavo.soft.manager
         /// <summary>
         /// Treats the text as a reaction if it has "&gt;&gt;", starts with "$RXN", or has a "+" outside
         /// square brackets and does not start with a backslash. The "+" of a charged atom such as
-        /// "[Na+]" sits inside brackets, so a charged molecule is not a reaction. GetIndigo repeats
-        /// this test and must be kept in step with it.
+        /// "[Na+]" sits inside brackets, so a charged molecule is not a reaction. GetIndigo loads by
+        /// this test.
         /// </summary>
         public static bool IsReact(string smiles)
         {
@@ -34,7 +34,7 @@ namespace cyvavo.soft.manager
         /// </summary>
         public static IndigoObject GetIndigo(string smiles, out bool isReact)
         {
-            if ((smiles.IndexOf(">>") > -1 || smiles.StartsWith("$RXN")) || (!smiles.StartsWith("\\") && Regex.IsMatch(smiles, @"\+(?![^\[]*\])")))
+            if (IsReact(smiles))
             {
                 isReact = true;
                 return new Indigo().loadReaction(smiles);
